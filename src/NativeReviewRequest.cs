@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NativeReviewRequest 
+{
+
+	public static void RequestReview()
+	{
+	}
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RubyView : MonoBehaviour
+{
+	void Start ()
+    {
+	
+	}
+	
+	void Update ()
+    {
+	
+	}
+}

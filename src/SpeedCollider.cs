@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpeedCollider : MonoBehaviour
+{
+    public float maxSpeed = 8.5f;
+}

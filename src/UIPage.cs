@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UIPage : MonoBehaviour
+{
+    void Start()
+    {
+        SendMessage("OnUIEnable", SendMessageOptions.DontRequireReceiver);
+    }
+
+    public void Hide(System.Action<bool> isFinished = null) {
+        SendMessage ("OnUIDisabling", isFinished,
+            SendMessageOptions.DontRequireReceiver);
+
+    }
+}
