@@ -18,7 +18,7 @@ public class UIRevive : MonoBehaviour
         }
         else
         {
-            PopUp.Instance.Close(null);
+            PopUp.Instance.Cancel();
         }
     }
 
