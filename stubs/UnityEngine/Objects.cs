@@ -103,6 +103,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -147,6 +148,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
         public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, null, options); }
@@ -286,7 +288,12 @@ namespace UnityEngine
         public static void EditorCall(GameObject go, string method)
         {
             Application.isPlaying = false;
-            try { foreach (var g in Tree(go).ToArray()) foreach (var mb in Behaviours(g)) Call(mb, method); }
+            try
+            {
+                foreach (var g in Tree(go).ToArray())
+                    foreach (var mb in Behaviours(g))
+                        if (mb.GetType().IsDefined(typeof(ExecuteInEditMode), true)) Call(mb, method);
+            }
             finally { Application.isPlaying = true; }
         }
 
