@@ -63,6 +63,7 @@ public class AdService : MonoBehaviour
         if(!StoreManager.IsPurchasedRemoveAd())
         {
             HZInterstitialAd.Show();
+            CrossPromotion.ShowInterstitial();
         }
     }
 
