@@ -94,12 +94,15 @@ public static class SceneBuilder
                 box.center = new Vector3(0, -0.1f, 0); box.size = new Vector3(1, 0.2f, 1);
                 cell.AddComponent<PlatformInfo>();
                 cell.AddComponent<MeshRenderer>().material = platformMaterial;
-                var ruby = Obj("Ruby", cell.transform);
-                ruby.layer = CONSTANT.RUBY_LAYER;
-                ruby.transform.localPosition = new Vector3(0, 0.5f, 0);
-                var rubyBox = ruby.AddComponent<BoxCollider>();
-                rubyBox.isTrigger = true; rubyBox.size = new Vector3(0.4f, 0.4f, 0.4f);
-                ruby.AddComponent<RubyView>();
+                if (i == 2)
+                {
+                    var ruby = Obj("Ruby", cell.transform);
+                    ruby.layer = CONSTANT.RUBY_LAYER;
+                    ruby.transform.localPosition = new Vector3(0, 0.5f, 0);
+                    var rubyBox = ruby.AddComponent<BoxCollider>();
+                    rubyBox.isTrigger = true; rubyBox.size = new Vector3(0.4f, 0.4f, 0.4f);
+                    ruby.AddComponent<RubyView>();
+                }
                 if (p == 3 && i == 3)
                 {
                     var obstacle = Obj("Obstacle", cell.transform);
@@ -226,11 +229,13 @@ public static class SceneBuilder
         }).ToArray();
 
         var services = Obj("Services");
-        services.AddComponent<AdService>();
         services.AddComponent<IncentiveService>();
         services.AddComponent<SocialService>();
         services.AddComponent<PushNotification>();
-        Obj("NativeActivity").AddComponent<NativeActivity>();
+        // AdService counts games across scene loads, so it sits on the object NativeActivity keeps.
+        var native = Obj("NativeActivity");
+        native.AddComponent<NativeActivity>();
+        native.AddComponent<AdService>();
 
         var promo = Obj("CrossPromotion").AddComponent<CrossPromotion>();
         promo.bundleId = "com.melvevex.runner";
