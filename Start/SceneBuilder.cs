@@ -73,6 +73,13 @@ public static class SceneBuilder
         controllers.playerController = pc;
         cam.target = player.transform;
 
+        // The start platform under the player, there before the pool's first platform.
+        var start = Obj("StartPlatform");
+        start.layer = CONSTANT.PLATFORM_LAYER;
+        var startBox = start.AddComponent<BoxCollider>();
+        startBox.center = new Vector3(0, -0.1f, 0); startBox.size = new Vector3(1, 0.2f, 1);
+        start.AddComponent<PlatformInfo>();
+
         // Platforms: three or more prefabs of cells in lanes, filled by GetCell in edit mode.
         var platformMaterial = new Material("platform");
         var platforms = Obj("PlatformController");
