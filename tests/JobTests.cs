@@ -14,6 +14,7 @@ public class JobTests
         Engine.QuitRequested = false;
         Debug.quiet = true;
         Debug.reports.Clear();
+        Random.generator = new System.Random(1);
         Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "runner-test-" + System.Guid.NewGuid());
         Host.Start();
     }
@@ -144,5 +145,230 @@ public class JobTests
         Host.Command("click Purchase/RestorePurchase");
         Assert.Equal(0, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
         Assert.False(StoreManager.IsPurchasedRemoveAd());
+    }
+
+    [Fact]
+    public void RubyOnTheWayIsCollected()
+    {
+        Fresh();
+        foreach (var set in Object.FindObjectsOfType<PlatformSetView>())
+            foreach (var ruby in set.rubyViews) ruby.gameObject.SetActive(true);
+        RunOff();
+        Assert.True(StoreManager.GetBalance("VIRTUAL_CURRENCY") > 0);
+        Assert.Equal(StoreManager.GetBalance("VIRTUAL_CURRENCY").ToString(), UIGamePlay.Instance.GetComponent<UIGamePlayCurrency>().currencyText.text);
+    }
+
+    [Fact]
+    public void GameOverSavesBestScoreAndCelebratesOnlyAboveFive()
+    {
+        Fresh();
+        ScoreManager.score = 5;
+        GameOverMenu();
+        Assert.Equal(5, PlayerPrefs.GetInt("best_score_key"));
+        Assert.False(UIGameOver.Instance.highScoreLabel.activeSelf);
+
+        Host.Command("click GameOver/Bottom/Home");
+        Host.Command("wait 1.5");
+        ScoreManager.score = 6;
+        GameOverMenu();
+        Assert.Equal(6, PlayerPrefs.GetInt("best_score_key"));
+        Assert.True(UIGameOver.Instance.highScoreLabel.activeSelf);
+    }
+
+    [Fact]
+    public void InterstitialComesOnTheSecondGameOverOrAtTwoHundred()
+    {
+        Fresh();
+        GameOverMenu();
+        Assert.False(Reported("[ad] interstitial shown"));
+        Host.Command("click GameOver/Bottom/Home");
+        Host.Command("wait 1.5");
+        GameOverMenu();
+        Assert.True(Reported("[ad] interstitial shown"));
+
+        Debug.reports.Clear();
+        Host.Command("click GameOver/Bottom/Home");
+        Host.Command("wait 1.5");
+        ScoreManager.score = 200;
+        GameOverMenu();
+        Assert.True(Reported("[ad] interstitial shown"));
+    }
+
+    [Fact]
+    public void ObstacleEndsTheRunAndSpeedZoneSetsSpeed()
+    {
+        Fresh();
+        var player = Controllers.self.playerController.playerView.transform.position;
+        var speed = new GameObject("Speed") { layer = CONSTANT.SPEED_LAYER };
+        speed.AddComponent<BoxCollider>().isTrigger = true;
+        speed.AddComponent<SpeedCollider>().maxSpeed = 9;
+        speed.transform.position = player;
+        Host.Frames(2);
+        Assert.Equal(9, Controllers.self.playerController.moveSpeed);
+        Host.Command("click Menu/TouchPanel/Play");
+
+        var obstacle = new GameObject("Obstacle") { layer = CONSTANT.OBSTACLE_LAYER };
+        obstacle.AddComponent<BoxCollider>().isTrigger = true;
+        obstacle.transform.position = Controllers.self.playerController.playerView.transform.position;
+        Host.Frames(2);
+        Assert.True(GlobalData.isGameOver);
+        Assert.False(Controllers.self.playerController.playerView.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TapsUnlockAchievementsAndPostScore()
+    {
+        Fresh();
+        Host.Command("click Menu/TouchPanel/Play");
+        Host.Command("wait 0.6");
+        ScoreManager.score = 4;
+        Host.Command("tap");
+        Assert.True(Reported("[sign-in] achievement"));
+        Debug.reports.Clear();
+        Host.Command("tap");
+        Assert.False(Reported("[sign-in] achievement"));
+        for (int i = 0; i < 600 && !GlobalData.isGameOver; i++) Host.Frames(1);
+        Host.Command("wait 0.5");
+        Host.Command("click PopUpCanvas/RevivePopUp/Close");
+        Host.Command("wait 1.5");
+        Assert.True(Reported("[sign-in] score 6"));
+    }
+
+    [Fact]
+    public void ShopSelectsOwnedAndBuysForHundredRubies()
+    {
+        Fresh();
+        Host.Command("click Menu/Bottom/MenuButtons/Purchase");
+        Host.Command("wait 0.5");
+        Host.Command("click ScrollPanel/char2/Buy");
+        Host.Command("wait 0.5");
+        Assert.False(StoreManager.IsPurchased("char2"));
+        Assert.True(IncentivePopUp.Instance.IsOpen());
+
+        Host.Command("key Escape");
+        Host.Command("wait 0.5");
+        StoreManager.GiveProduct("VIRTUAL_CURRENCY", 100);
+        Host.Command("click ScrollPanel/char2/Buy");
+        Assert.True(StoreManager.IsPurchased("char2"));
+        Assert.Equal(0, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Assert.Equal("char2", PlayerPrefs.GetString("last_player_saved_"));
+
+        Host.Command("click ScrollPanel/char1/Buy");
+        Assert.Equal("char1", PlayerPrefs.GetString("last_player_saved_"));
+        Host.Command("wait 0.5");
+        Assert.Equal("char1", Controllers.self.playerController.meshRenderer.material.name);
+    }
+
+    [Fact]
+    public void GameOverOffersGiveCoinsGiftAndCharacter()
+    {
+        Fresh();
+        StoreManager.GiveProduct("VIRTUAL_CURRENCY", 100);
+        GameOverMenu();
+        Assert.True(UIGameOver.Instance.unlockItem.activeSelf);
+        int rubies = StoreManager.GetBalance("VIRTUAL_CURRENCY");
+
+        Host.Command("click GameOver/Bottom/Offers/FreeGift/Button");
+        Host.Command("wait 0.5");
+        Assert.Equal(rubies + 25, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Assert.Equal("25 GEMS!", IncentivePopUp.Instance.details.text);
+        Host.Command("key Escape");
+        Host.Command("wait 0.5");
+
+        Host.Command("click GameOver/Bottom/Offers/WatchAd/Button");
+        Host.Command("wait 0.5");
+        Assert.Equal(rubies + 50, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Host.Command("key Escape");
+        Host.Command("wait 0.5");
+
+        Host.Command("click GameOver/Bottom/Offers/UnlockItem/Button");
+        Assert.Equal(rubies - 50, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Assert.Equal(2, PurchaseManager.Instance.itemPrefabs.Count(p => StoreManager.IsPurchased(p.name)));
+    }
+
+    [Fact]
+    public void DayNightAndSoundTogglesAreSaved()
+    {
+        Fresh();
+        Host.Command("click Menu/Bottom/SettingsMore/ToggleDayNightMode");
+        Assert.Equal(1, PlayerPrefs.GetInt("IsInDayMode"));
+        Assert.Equal(Controllers.self.dayNightModeController.dayBgColor, Camera.main.backgroundColor);
+        Host.Command("click Menu/Bottom/SettingsMore/ToggleSound");
+        Assert.False(SoundManager.isSound);
+        Debug.reports.Clear();
+        Host.Command("click Menu/Bottom/SettingsMore/ToggleDayNightMode");
+        Assert.False(Reported("[sound]"));
+    }
+
+    [Fact]
+    public void SettingsGameModesAndBack()
+    {
+        Fresh();
+        Host.Command("click Menu/Bottom/MenuButtons/Settings");
+        Host.Command("wait 0.5");
+        Assert.True(UIMenu.Instance.transform.Find("Bottom/SettingsMore").gameObject.activeSelf);
+        Host.Command("click Menu/Top/GameModes");
+        Host.Command("wait 0.5");
+        Assert.True(UIMenu.Instance.gameModePage.activeSelf);
+        var oldUi = UI.Instance;
+        Host.Command("key Escape");
+        Host.Command("wait 1.5");
+        Assert.NotSame(oldUi, UI.Instance);
+        Assert.False(UIMenu.Instance.gameModePage.activeSelf);
+    }
+
+    [Fact]
+    public void SocialButtonsReachTheirServices()
+    {
+        Fresh();
+        Host.Command("click Menu/Bottom/MenuButtons/Leaderboard");
+        Host.Command("click Menu/Bottom/MenuButtons/Achievements");
+        Host.Command("click Menu/Bottom/MenuButtons/Rate");
+        Host.Command("click Menu/Bottom/SettingsMore/Like");
+        Host.Command("click Menu/Bottom/SettingsMore/More");
+        Assert.True(Reported("[sign-in] leaderboard shown"));
+        Assert.True(Reported("[sign-in] achievements shown"));
+        Assert.Contains(CONSTANT.RATE_URL, string.Join("\n", Debug.reports));
+        Assert.Equal(3, Debug.reports.Count(r => r.StartsWith("[url]")));
+    }
+
+    [Fact]
+    public void ShareAsksPermissionThenHandsOnTheScreenshot()
+    {
+        Fresh();
+        Host.Command("click Menu/Bottom/MenuButtons/Share");
+        Assert.False(Reported("shareImage"));
+        Host.Command("grant");
+        Host.Command("wait 0.5");
+        Assert.True(Reported("NativeShare.shareImage"));
+    }
+
+    [Fact]
+    public void EscapeOnMenuAsksToQuitAndYesQuits()
+    {
+        Fresh();
+        Host.Command("key Escape");
+        Host.Command("wait 0.5");
+        Assert.True(PopUp.Instance.IsOpen());
+        Host.Command("key Escape");
+        Host.Command("wait 0.5");
+        Assert.False(PopUp.Instance.IsOpen());
+        Host.Command("key Escape");
+        Host.Command("wait 0.5");
+        Host.Command("click PopUpCanvas/PopUpBox/Submit");
+        Host.Command("wait 0.5");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void PushWithBonusCreditsGivesCoins()
+    {
+        Fresh();
+        Host.Command("push other 1");
+        Assert.Equal(0, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Host.Command("push bonusCredits 1");
+        Host.Command("wait 0.5");
+        Assert.Equal(25, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Assert.True(IncentivePopUp.Instance.IsOpen());
     }
 }
