@@ -371,4 +371,122 @@ public class JobTests
         Assert.Equal(25, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
         Assert.True(IncentivePopUp.Instance.IsOpen());
     }
+
+    [Fact]
+    public void CrossPromotionTalksToThePromoServer()
+    {
+        var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "../../../../stubs/promo_server.py 0") { RedirectStandardOutput = true });
+        var heard = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        try
+        {
+            var port = server.StandardOutput.ReadLine().Split(' ')[1];
+            new System.Threading.Thread(() => { string l; while ((l = server.StandardOutput.ReadLine()) != null) heard.Enqueue(l); }) { IsBackground = true }.Start();
+            System.Environment.SetEnvironmentVariable("PROMO_URL", "http://127.0.0.1:" + port);
+            Fresh();
+            System.Func<System.Func<bool>, bool> until = done =>
+            {
+                for (int i = 0; i < 200 && !done(); i++) { Host.Frames(1); System.Threading.Thread.Sleep(20); }
+                return done();
+            };
+            Assert.True(until(() => heard.Any(h => h.Contains("thumbnail_img_impressions=com.example.jumper"))));
+            Host.Command("click CrossPromotion/ThumbnailCanvas/ThumbnailCrossPromo/ThumbnailRawImage");
+            Assert.True(Reported("[url] market://details?id=com.example.jumper"));
+            Assert.True(until(() => heard.Any(h => h.Contains("thumbnail_image_clicks=com.example.jumper"))));
+
+            AdService.Instance.CheckToShowFullScreenAd();
+            AdService.Instance.CheckToShowFullScreenAd();
+            Assert.True(until(() => heard.Any(h => h.Contains("impression=com.example.jumper"))));
+            Host.Command("wait 1");
+            Host.Command("click CrossPromotion/InterstitialCanvas/DownloadImage");
+            Assert.True(until(() => heard.Any(h => h.Contains("click=com.example.jumper"))));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("PROMO_URL", null);
+            server.Kill();
+        }
+    }
+
+    [Fact]
+    public void LibraryComponentsDoTheirWork()
+    {
+        Fresh();
+        var canvas = Object.FindObjectOfType<Canvas>().transform;
+        var list = new GameObject("List");
+        list.SetActive(false);
+        list.transform.parent = canvas;
+        list.AddComponent<RectTransform>();
+        var snap = list.AddComponent<ScrollSnapLayoutGroup>();
+        Engine.EditorCall(list, "Reset");
+        var panel = list.transform.Find("PutItemsUnderThisObject");
+        for (int i = 0; i < 3; i++) new GameObject("Item" + i).AddComponent<RectTransform>().transform.parent = panel;
+        GameObject selected = null;
+        snap.OnSelect += item => selected = item;
+        list.SetActive(true);
+        Host.Frames(2);
+        Assert.Equal("Item0", selected.name);
+        snap.MoveTo(panel.GetChild(2).gameObject);
+        Host.Frames(30);
+        Assert.Equal("Item2", selected.name);
+
+        var grid = new GameObject("Grid");
+        grid.transform.parent = canvas;
+        grid.AddComponent<RectTransform>();
+        var vertical = grid.AddComponent<VerticalScrollGridLayoutGroup>();
+        Engine.EditorCall(grid, "Reset");
+        Assert.Same(vertical.scrollPanel, grid.GetComponent<UnityEngine.UI.ScrollRect>().content);
+        var cell = new GameObject("Cell");
+        cell.transform.parent = vertical.scrollPanel;
+        cell.transform.localPosition = new Vector3(0, -300, 0);
+        vertical.MoveTo(cell);
+        Assert.Equal(300, vertical.scrollPanel.localPosition.y);
+
+        string swiped = null;
+        SwipeGesture.Swipe onSwipe = (direction, rotation, player) => swiped = direction;
+        SwipeGesture.OnSwipe += onSwipe;
+        new GameObject("Swipe").AddComponent<SwipeGesture>();
+        Input.PressMouse(new Vector3(100, 100, 0));
+        Host.Frames(1);
+        Input.ReleaseMouse(new Vector3(100, 300, 0));
+        Host.Frames(1);
+        SwipeGesture.OnSwipe -= onSwipe;
+        Assert.Equal("up", swiped);
+
+        var spinner = new GameObject("Spinner");
+        spinner.AddComponent<SimpleRotation>();
+        var x = new GameObject("X").AddComponent<XRotation>();
+        Host.Frames(30);
+        Assert.NotEqual(Quaternion.identity, spinner.transform.rotation);
+        Assert.NotEqual(Quaternion.identity, x.transform.rotation);
+
+        foreach (var set in Object.FindObjectsOfType<PlatformSetView>())
+            for (int i = 0; i + 1 < set.platformInfos.Length; i++)
+            {
+                float next = set.platformInfos[i + 1].transform.localPosition.x;
+                var lane = next < 0 ? PlatformPosition.LEFT : next > 0 ? PlatformPosition.RIGHT : PlatformPosition.MIDDLE;
+                Assert.Equal(lane, set.platformInfos[i].nextPlatformPosition);
+            }
+    }
+
+    [Fact]
+    public void SpriteColliderBoundsTests()
+    {
+        Fresh();
+        SpriteRenderer Sprite(float x, float size)
+        {
+            var go = new GameObject("Sprite");
+            go.transform.position = new Vector3(x, 0, 0);
+            go.transform.localScale = new Vector3(size, size, 1);
+            return go.AddComponent<SpriteRenderer>();
+        }
+        var big = Sprite(0, 2);
+        Assert.True(SpriteCollider.IsCircleOverlappedFully(big, Sprite(0.5f, 1)));
+        Assert.False(SpriteCollider.IsCircleOverlappedFully(big, Sprite(0.6f, 1)));
+        Assert.True(SpriteCollider.IsCircleInCollision(big, Sprite(1.4f, 1)));
+        Assert.False(SpriteCollider.IsCircleInCollision(big, Sprite(1.5f, 1)));
+        Assert.False(SpriteCollider.IsBoxInCollision(Sprite(0, 2), Sprite(3, 4)));
+        Assert.True(SpriteCollider.IsBoxInCollision(Sprite(0, 2), Sprite(2.9f, 4)));
+        Assert.True(SpriteCollider.IsContains(big, Sprite(0.9f, 4)));
+        Assert.True(SpriteCollider.IsCollided(big, Sprite(2.9f, 4)));
+    }
 }
