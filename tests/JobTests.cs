@@ -140,11 +140,63 @@ public class JobTests
     {
         Fresh();
         Host.Command("click Menu/Bottom/MenuButtons/Purchase");
+        Host.Command("wait 0.5");
         Host.Command("click Purchase/Coins1000");
         Host.Command("click Purchase/RemoveAd");
         Host.Command("click Purchase/RestorePurchase");
         Assert.Equal(0, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
         Assert.False(StoreManager.IsPurchasedRemoveAd());
+        Assert.True(Reported("[billing] com.melvevex.twistyrush.coin_pack_1000 not paid"));
+    }
+
+    class Paid : UnityEngine.Purchasing.IBillingStore
+    {
+        public bool Purchase(string productId) { return true; }
+        public string[] Restore() { return new[] { "remove_ads" }; }
+    }
+
+    [Fact]
+    public void PaidPurchasesGiveCoinsAndRemoveAds()
+    {
+        var unpaid = UnityEngine.Purchasing.Billing.store;
+        UnityEngine.Purchasing.Billing.store = new Paid();
+        try
+        {
+            Fresh();
+            Host.Command("click Menu/Bottom/MenuButtons/Purchase");
+            Host.Command("wait 0.5");
+            Host.Command("click Purchase/Coins5000");
+            Assert.Equal(5000, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+            Host.Command("click Purchase/RemoveAd");
+            Assert.True(StoreManager.IsPurchasedRemoveAd());
+            Assert.True(Reported("[ad] banner hidden"));
+
+            Fresh();
+            Assert.False(StoreManager.IsPurchasedRemoveAd());
+            Host.Command("click Menu/Bottom/SettingsMore/RestorePurchase");
+            Assert.True(StoreManager.IsPurchasedRemoveAd());
+        }
+        finally { UnityEngine.Purchasing.Billing.store = unpaid; }
+    }
+
+    [Fact]
+    public void RatingPopUpAsksFourHoursAfterTheLastAsk()
+    {
+        Fresh();
+        PlayerPrefs.SetString("DAILY_RATE_TIME", "2020_1_1_0_0_0");
+        GameOverMenu();
+        if (PopUp.Instance.details.text == "")
+        {
+            // The first game over of a run only counts; the ask comes at the next one.
+            Host.Command("click GameOver/Bottom/Replay");
+            Host.Command("wait 1.5");
+            GameOverMenu();
+        }
+        Assert.Equal("Enjoying the game? Leave us a review!", PopUp.Instance.details.text);
+        Host.Command("click PopUpCanvas/PopUpBox/Submit");
+        Host.Command("wait 0.5");
+        Assert.Equal(1, PlayerPrefs.GetInt("ALREADY_RATED"));
+        Assert.True(Reported("[url] https://play.google.com/store/apps/details?id=com.melvevex.twistyrush"));
     }
 
     [Fact]
@@ -253,7 +305,10 @@ public class JobTests
         Assert.Equal(0, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
         Assert.Equal("char2", PlayerPrefs.GetString("last_player_saved_"));
 
-        Host.Command("click ScrollPanel/char1/Buy");
+        Host.Command("drag ItemHolder -300");
+        Host.Command("wait 1");
+        Host.Command("drag ItemHolder 300");
+        Host.Command("wait 1");
         Assert.Equal("char1", PlayerPrefs.GetString("last_player_saved_"));
         Host.Command("wait 0.5");
         Assert.Equal("char1", Controllers.self.playerController.meshRenderer.material.name);
