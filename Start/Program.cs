@@ -92,7 +92,7 @@ public static class Host
                 Frames(1);
                 break;
             case "grant": NativeActivityMessage("_OnPermissionGranted"); break;
-            case "deny": NativeActivityMessage("_OnPermissionDenied"); break;
+            case "deny": NativeActivityMessage("_OnPermissionDeniedOnce"); break;
             case "state": Console.WriteLine(State()); break;
             case "quit": return false;
             default: Debug.Report("host", "unknown command " + a[0]); break;

@@ -56,6 +56,7 @@ public class JobTests
         Host.Command("wait 0.5");
         Assert.Equal("GamePlay", Page());
         Assert.True(Camera.main.transform.position.z > camera.z);
+        Assert.Equal(Controllers.self.platformController.maxPlatform, Object.FindObjectsOfType<PlatformSetView>().Length);
     }
 
     [Fact]
@@ -69,7 +70,7 @@ public class JobTests
         var next = hit.collider.GetComponent<PlatformInfo>().nextPlatformPosition;
         Host.Command("tap");
         Host.Command("wait 0.3");
-        Assert.Equal(1, ScoreManager.score);
+        Assert.Equal("1", UIGamePlayScore.Instance.currentScoreText.text);
         float x = pc.playerView.rb.position.x;
         if (next == PlatformPosition.LEFT) Assert.True(x < -0.5f);
         if (next == PlatformPosition.RIGHT) Assert.True(x > 0.5f);
@@ -392,6 +393,16 @@ public class JobTests
     {
         Fresh();
         Host.Command("click Menu/Bottom/MenuButtons/Share");
+        Host.Command("deny");
+        Host.Command("wait 0.5");
+        Assert.False(Reported("shareImage"));
+        Assert.Equal("SHARE ANYWAY", PopUp.Instance.cancelTextValue.text);
+        Host.Command("click PopUpCanvas/PopUpBox/Cancel");
+        Host.Command("wait 0.5");
+        Assert.True(Reported("NativeShare.shareImage"));
+
+        Debug.reports.Clear();
+        Host.Command("click Menu/Bottom/MenuButtons/Share");
         Assert.False(Reported("shareImage"));
         Host.Command("grant");
         Host.Command("wait 0.5");
@@ -507,6 +518,10 @@ public class JobTests
         SwipeGesture.OnSwipe -= onSwipe;
         Assert.Equal("up", swiped);
 
+        Assert.Null(Probe.Instance);
+        var probe = new GameObject("Probe").AddComponent<Probe>();
+        Assert.Same(probe, Probe.Instance);
+
         var spinner = new GameObject("Spinner");
         spinner.AddComponent<SimpleRotation>();
         var x = new GameObject("X").AddComponent<XRotation>();
@@ -545,3 +560,5 @@ public class JobTests
         Assert.True(SpriteCollider.IsCollided(big, Sprite(2.9f, 4)));
     }
 }
+
+public class Probe : Singleton<Probe> { }
