@@ -171,6 +171,8 @@ public class JobTests
             Host.Command("click Purchase/RemoveAd");
             Assert.True(StoreManager.IsPurchasedRemoveAd());
             Assert.True(Reported("[ad] banner hidden"));
+            RunOff();
+            Assert.False(PopUp.Instance.revivePopUp.activeSelf);
 
             Fresh();
             Assert.False(StoreManager.IsPurchasedRemoveAd());
@@ -340,6 +342,12 @@ public class JobTests
         Host.Command("click GameOver/Bottom/Offers/UnlockItem/Button");
         Assert.Equal(rubies - 50, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
         Assert.Equal(2, PurchaseManager.Instance.itemPrefabs.Count(p => StoreManager.IsPurchased(p.name)));
+
+        Host.Command("key Escape");
+        Host.Command("click GameOver/Bottom/Home");
+        Host.Command("wait 1.5");
+        GameOverMenu();
+        Assert.False(UIGameOver.Instance.freeGift.activeSelf);
     }
 
     [Fact]
