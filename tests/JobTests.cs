@@ -24,16 +24,16 @@ public class JobTests
     internal static bool Reported(string line) { return Debug.reports.Any(r => r.Contains(line)); }
 
     /// <summary>Plays without tapping until the player leaves the platforms.</summary>
-    internal static void RunOff()
+    internal static void RunOff(bool play = true)
     {
-        Host.Command("click Menu/TouchPanel/Play");
+        if (play) Host.Command("click Menu/TouchPanel/Play");
         for (int i = 0; i < 600 && !GlobalData.isGameOver; i++) Host.Frames(1);
         Host.Command("wait 0.5");
     }
 
-    internal static void GameOverMenu()
+    internal static void GameOverMenu(bool play = true)
     {
-        RunOff();
+        RunOff(play);
         Host.Command("click PopUpCanvas/RevivePopUp/Close");
         Host.Command("wait 1.5");
     }
@@ -118,8 +118,8 @@ public class JobTests
         Host.Command("tap");
         Assert.Equal("GamePlay", Page());
         Assert.Equal(7, ScoreManager.score);
-        for (int i = 0; i < 600 && !GlobalData.isGameOver; i++) Host.Frames(1);
-        Host.Command("wait 1");
+        RunOff(false);
+        Host.Command("wait 0.5");
         Assert.False(PopUp.Instance.revivePopUp.activeSelf);
         Assert.Equal(7, PlayerPrefs.GetInt("best_score_key"));
     }
@@ -282,10 +282,7 @@ public class JobTests
         Debug.reports.Clear();
         Host.Command("tap");
         Assert.False(Reported("[sign-in] achievement"));
-        for (int i = 0; i < 600 && !GlobalData.isGameOver; i++) Host.Frames(1);
-        Host.Command("wait 0.5");
-        Host.Command("click PopUpCanvas/RevivePopUp/Close");
-        Host.Command("wait 1.5");
+        GameOverMenu(false);
         Assert.True(Reported("[sign-in] score 6"));
     }
 
