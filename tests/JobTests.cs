@@ -31,6 +31,13 @@ public class JobTests
         Host.Command("wait 0.5");
     }
 
+    /// <summary>Home or Replay on the game-over page, then the scene reload with its fade.</summary>
+    internal static void Reload(string button)
+    {
+        Host.Command("click GameOver/Bottom/" + button);
+        Host.Command("wait 1.5");
+    }
+
     internal static void GameOverMenu(bool play = true)
     {
         RunOff(play);
@@ -130,8 +137,13 @@ public class JobTests
         Fresh();
         GameOverMenu();
         var oldUi = UI.Instance;
-        Host.Command("click GameOver/Bottom/Home");
-        Host.Command("wait 1.5");
+        Reload("Home");
+        Assert.NotSame(oldUi, UI.Instance);
+        Assert.Equal("Menu", Page());
+
+        GameOverMenu();
+        oldUi = UI.Instance;
+        Reload("Replay");
         Assert.NotSame(oldUi, UI.Instance);
         Assert.Equal("Menu", Page());
     }
@@ -191,8 +203,7 @@ public class JobTests
         if (PopUp.Instance.details.text == "")
         {
             // The first game over of a run only counts; the ask comes at the next one.
-            Host.Command("click GameOver/Bottom/Replay");
-            Host.Command("wait 1.5");
+            Reload("Replay");
             GameOverMenu();
         }
         Assert.Equal("Enjoying the game? Leave us a review!", PopUp.Instance.details.text);
@@ -222,8 +233,7 @@ public class JobTests
         Assert.Equal(5, PlayerPrefs.GetInt("best_score_key"));
         Assert.False(UIGameOver.Instance.highScoreLabel.activeSelf);
 
-        Host.Command("click GameOver/Bottom/Home");
-        Host.Command("wait 1.5");
+        Reload("Home");
         ScoreManager.score = 6;
         GameOverMenu();
         Assert.Equal(6, PlayerPrefs.GetInt("best_score_key"));
@@ -236,14 +246,12 @@ public class JobTests
         Fresh();
         GameOverMenu();
         Assert.False(Reported("[ad] interstitial shown"));
-        Host.Command("click GameOver/Bottom/Home");
-        Host.Command("wait 1.5");
+        Reload("Home");
         GameOverMenu();
         Assert.True(Reported("[ad] interstitial shown"));
 
         Debug.reports.Clear();
-        Host.Command("click GameOver/Bottom/Home");
-        Host.Command("wait 1.5");
+        Reload("Home");
         ScoreManager.score = 200;
         GameOverMenu();
         Assert.True(Reported("[ad] interstitial shown"));
@@ -341,8 +349,7 @@ public class JobTests
         Assert.Equal(2, PurchaseManager.Instance.itemPrefabs.Count(p => StoreManager.IsPurchased(p.name)));
 
         Host.Command("key Escape");
-        Host.Command("click GameOver/Bottom/Home");
-        Host.Command("wait 1.5");
+        Reload("Home");
         GameOverMenu();
         Assert.False(UIGameOver.Instance.freeGift.activeSelf);
     }
