@@ -32,21 +32,21 @@ public static class Host
         for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame(Step);
     }
 
-    public static GameObject Find(string path)
+    public static GameObject Find(string path, bool visible = false)
     {
         var parts = path.Split('/');
         foreach (var root in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null || g.name == parts[0]))
         {
             if (root.name != parts[0]) continue;
             var t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
-            if (t != null) return t.gameObject;
+            if (t != null && (!visible || t.gameObject.activeInHierarchy)) return t.gameObject;
         }
         return null;
     }
 
     public static void Click(string path)
     {
-        var go = Find(path);
+        var go = Visible(path);
         var button = go == null ? null : go.GetComponent<Button>();
         if (button == null) { Debug.Report("host", "no button " + path); return; }
         button.onClick.Invoke();
@@ -106,6 +106,14 @@ public static class Host
         Frames(1);
     }
 
+    /// <summary>What a user can see at this path, waiting up to a second for a page to show it.</summary>
+    static GameObject Visible(string path)
+    {
+        var go = Find(path, true);
+        for (int i = 0; go == null && i < 60; i++) { Frames(1); go = Find(path, true); }
+        return go;
+    }
+
     static void Press(Vector3 at)
     {
         Input.PressMouse(at);
@@ -116,13 +124,13 @@ public static class Host
 
     static void Drag(string path, float dx)
     {
-        var go = Find(path);
+        var go = Visible(path);
         if (go == null) { Debug.Report("host", "nothing at " + path); return; }
         var data = new PointerEventData(EventSystem.current) { delta = new Vector2(dx, 0) };
-        foreach (var h in go.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(data);
-        foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(data);
+        foreach (var h in go.GetComponents<IBeginDragHandler>()) Engine.Guard("drag", () => h.OnBeginDrag(data));
+        foreach (var h in go.GetComponents<IDragHandler>()) Engine.Guard("drag", () => h.OnDrag(data));
         Frames(1);
-        foreach (var h in go.GetComponents<IEndDragHandler>()) h.OnEndDrag(data);
+        foreach (var h in go.GetComponents<IEndDragHandler>()) Engine.Guard("drag", () => h.OnEndDrag(data));
         Frames(1);
     }
 }

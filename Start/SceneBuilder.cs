@@ -245,7 +245,7 @@ public static class SceneBuilder
         native.AddComponent<AdService>();
 
         var promo = Obj("CrossPromotion").AddComponent<CrossPromotion>();
-        promo.bundleId = "com.melvevex.runner";
+        promo.bundleId = "com.example.runner";
         var inter = Add<Canvas>("InterstitialCanvas", promo.transform).transform;
         Add<Image>("BG", inter);
         Btn("DownloadImage", inter, promo, "Open").gameObject.AddComponent<RawImage>();

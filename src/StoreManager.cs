@@ -18,7 +18,6 @@ public class StoreManager : MonoBehaviour
     public VirtualCurrency[] virtualCurrencies;
     public ConsumableProduct[] consumableProducts;
     public NonConsumableProduct[] nonConsumableProducts;
-    public SubscriptionProduct[] subscriptionProducts;
 
     public string removeAdID = "remove_ads";
 

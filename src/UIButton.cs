@@ -145,7 +145,7 @@ public class UIButton : MonoBehaviour
     public void WatchAd()
     {
         SoundManager.Instance.PlaySound(SoundManager.Instance.button);
-        UIGameOver.Instance.watchAd.SetActive(false);
+        if (UIGameOver.Instance != null) UIGameOver.Instance.watchAd.SetActive(false);
         AdService.Instance.ShowVideoAd(VideoType.COIN_VIDEO);
 
         AnalyticsService.ReportToFacebook("coin_video_taken_from_gameover");

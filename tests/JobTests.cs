@@ -107,11 +107,15 @@ public class JobTests
     public void ReviveCountdownRunsOutAfterFiveSeconds()
     {
         Fresh();
+        ScoreManager.score = 3;
         RunOff();
         Host.Command("wait 4");
         Assert.True(PopUp.Instance.revivePopUp.activeSelf);
         Host.Command("wait 2");
         Assert.False(PopUp.Instance.revivePopUp.activeSelf);
+        Assert.Equal("GameOver", Page());
+        Assert.Equal("3", UIGameOverScore.Instance.currentScoreText.text);
+        Assert.Equal("BEST 3", UIGameOverScore.Instance.bestScoreText.text);
     }
 
     [Fact]
@@ -304,10 +308,13 @@ public class JobTests
         Host.Command("wait 0.5");
         Assert.False(StoreManager.IsPurchased("char2"));
         Assert.True(IncentivePopUp.Instance.IsOpen());
+        Host.Command("click IncentiveCanvas/CoinPopUpBox/WatchAd");
+        Host.Command("wait 0.5");
+        Assert.Equal(25, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
 
         Host.Command("key Escape");
         Host.Command("wait 0.5");
-        StoreManager.GiveProduct("VIRTUAL_CURRENCY", 100);
+        StoreManager.GiveProduct("VIRTUAL_CURRENCY", 75);
         Host.Command("click ScrollPanel/char2/Buy");
         Assert.True(StoreManager.IsPurchased("char2"));
         Assert.Equal(0, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
@@ -341,6 +348,7 @@ public class JobTests
         Host.Command("click GameOver/Bottom/Offers/WatchAd/Button");
         Host.Command("wait 0.5");
         Assert.Equal(rubies + 50, StoreManager.GetBalance("VIRTUAL_CURRENCY"));
+        Assert.False(UIGameOver.Instance.watchAd.activeSelf);
         Host.Command("key Escape");
         Host.Command("wait 0.5");
 
@@ -467,6 +475,8 @@ public class JobTests
                 return done();
             };
             Assert.True(until(() => heard.Any(h => h.Contains("thumbnail_img_impressions=com.example.jumper"))));
+            Host.Command("click Menu/Bottom/MenuButtons/Purchase");
+            Host.Command("click Purchase/Back");
             Host.Command("click CrossPromotion/ThumbnailCanvas/ThumbnailCrossPromo/ThumbnailRawImage");
             Assert.True(Reported("[url] market://details?id=com.example.jumper"));
             Assert.True(until(() => heard.Any(h => h.Contains("thumbnail_image_clicks=com.example.jumper"))));

@@ -21,11 +21,11 @@ public class OneSignal
     public static bool Open(Dictionary<string, object> additionalData, string body = "")
     {
         if (opened == null) return false;
-        opened(new OSNotificationOpenedResult
+        Engine.Guard("push", () => opened(new OSNotificationOpenedResult
         {
             notification = new OSNotification { payload = new OSNotificationPayload { additionalData = additionalData, body = body } },
             action = new OSNotificationAction { actionID = "" }
-        });
+        }));
         return true;
     }
 }

@@ -48,6 +48,11 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll(typeof(T)).Cast<T>().ToArray(); }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         [NonSerialized] internal List<Component> components = new List<Component>();
@@ -73,6 +78,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed) throw new MissingReferenceException("The GameObject " + name + " has been destroyed but you are still trying to access it.");
             if (active == value) return;
             bool was = activeInHierarchy;
             active = value;
@@ -387,6 +393,13 @@ namespace UnityEngine
         /// <summary>Runs an action at the start of the next frame, as a service's answer that arrives later.</summary>
         public static void Later(Action action) { later.Add(action); }
 
+        /// <summary>Makes a call from outside the frame loop (a click, a push, a service's answer); what it throws is logged and play goes on.</summary>
+        public static void Guard(string what, Action call)
+        {
+            try { call(); }
+            catch (Exception e) { Debug.LogError(what + ": " + (e is TargetInvocationException t ? t.InnerException : e)); }
+        }
+
         /// <summary>Runs one frame of <paramref name="dt"/> seconds, in the engine's order.</summary>
         public static void Frame(float dt)
         {
@@ -398,7 +411,7 @@ namespace UnityEngine
             frameCount++;
             var due = later.ToArray();
             later.Clear();
-            foreach (var a in due) a();
+            foreach (var a in due) Guard("callback", a);
 
             RunStarts();
             ForEachActive("FixedUpdate");

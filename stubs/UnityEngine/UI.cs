@@ -40,9 +40,9 @@ namespace UnityEngine.Events
                 if (target == null) continue;
                 var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                     .First(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
-                m.Invoke(target, argument == null ? null : new[] { argument });
+                Engine.Guard(method + " on " + target.name, () => m.Invoke(target, argument == null ? null : new[] { argument }));
             }
-            foreach (var l in listeners.ToArray()) l();
+            foreach (var l in listeners.ToArray()) Engine.Guard("listener", () => l());
         }
     }
 
