@@ -187,7 +187,9 @@ public class JobTests
             Host.Command("click Purchase/RemoveAd");
             Assert.True(StoreManager.IsPurchasedRemoveAd());
             Assert.True(Reported("[ad] banner hidden"));
+            Host.Command("click Purchase/Back");
             RunOff();
+            Assert.Equal("GameOver", Page());
             Assert.False(PopUp.Instance.revivePopUp.activeSelf);
 
             Fresh();
