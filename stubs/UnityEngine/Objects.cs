@@ -243,10 +243,9 @@ namespace UnityEngine
         {
             var m = FindMethod(mb.GetType(), name);
             if (m == null) return;
-            object result;
-            try { result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-            catch (TargetInvocationException e) { Debug.LogError(name + " on " + mb.name + ": " + e.InnerException); return; }
-            if (result is IEnumerator e2) mb.StartCoroutine(e2);
+            object result = null;
+            Guard(name + " on " + mb.name, () => result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg }));
+            if (result is IEnumerator e) mb.StartCoroutine(e);
         }
 
         internal static GameObject GameObjectOf(Object o) { return o as GameObject ?? ((Component)o).gameObject; }
