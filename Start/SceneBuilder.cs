@@ -292,10 +292,12 @@ public static class SceneBuilder
         menu.gameModePage.SetActive(false);
         Btn("Play", menu.touchPanel.transform, b, "Play");
         Btn("GameModes", menu.top.transform, menu, "ShowGameModes");
-        foreach (var m in new[] { "Purchase", "Settings", "Leaderboard", "Achievements", "Share", "Rate" })
+        Btn("Settings", menu.bottom.transform, b, "Settings");
+        foreach (var m in new[] { "Purchase", "Leaderboard", "Achievements", "Share", "Rate" })
             Btn(m, menu.menuButtons.transform, b, m);
         foreach (var m in new[] { "ToggleSound", "ToggleDayNightMode", "Like", "More", "RestorePurchase" })
             Btn(m, menu.settingsMoreButton.transform, b, m);
+        menu.settingsMoreButton.SetActive(false);
         night.texts = new[] { menu.classicBestScore, menu.slideBestScore };
         night.images = new Image[0];
         night.loadingPanels = new Image[0];

@@ -194,6 +194,7 @@ public class JobTests
 
             Fresh();
             Assert.False(StoreManager.IsPurchasedRemoveAd());
+            Host.Command("click Menu/Bottom/Settings");
             Host.Command("click Menu/Bottom/SettingsMore/RestorePurchase");
             Assert.True(StoreManager.IsPurchasedRemoveAd());
         }
@@ -369,6 +370,9 @@ public class JobTests
     {
         Fresh();
         Host.Command("click Menu/Bottom/SettingsMore/ToggleDayNightMode");
+        Assert.True(Reported("[host] no button Menu/Bottom/SettingsMore/ToggleDayNightMode"));
+        Host.Command("click Menu/Bottom/Settings");
+        Host.Command("click Menu/Bottom/SettingsMore/ToggleDayNightMode");
         Assert.Equal(1, PlayerPrefs.GetInt("IsInDayMode"));
         Assert.Equal(Controllers.self.dayNightModeController.dayBgColor, Camera.main.backgroundColor);
         Host.Command("click Menu/Bottom/SettingsMore/ToggleSound");
@@ -382,9 +386,15 @@ public class JobTests
     public void SettingsGameModesAndBack()
     {
         Fresh();
-        Host.Command("click Menu/Bottom/MenuButtons/Settings");
-        Host.Command("wait 0.5");
-        Assert.True(UIMenu.Instance.transform.Find("Bottom/SettingsMore").gameObject.activeSelf);
+        Host.Command("click Menu/Bottom/Settings");
+        Host.Command("wait 1");
+        Assert.True(UIMenu.Instance.settingsMoreButton.activeSelf);
+        Assert.False(UIMenu.Instance.menuButtons.activeSelf);
+        Host.Command("click Menu/Bottom/Settings");
+        Host.Command("wait 1");
+        Assert.False(UIMenu.Instance.settingsMoreButton.activeSelf);
+        Host.Command("click Menu/Bottom/MenuButtons/Rate");
+        Assert.Contains(CONSTANT.RATE_URL, string.Join("\n", Debug.reports));
         Host.Command("click Menu/Top/GameModes");
         Host.Command("wait 0.5");
         Assert.True(UIMenu.Instance.gameModePage.activeSelf);
@@ -402,6 +412,7 @@ public class JobTests
         Host.Command("click Menu/Bottom/MenuButtons/Leaderboard");
         Host.Command("click Menu/Bottom/MenuButtons/Achievements");
         Host.Command("click Menu/Bottom/MenuButtons/Rate");
+        Host.Command("click Menu/Bottom/Settings");
         Host.Command("click Menu/Bottom/SettingsMore/Like");
         Host.Command("click Menu/Bottom/SettingsMore/More");
         Assert.True(Reported("[sign-in] leaderboard shown"));
