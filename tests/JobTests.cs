@@ -394,7 +394,7 @@ public class JobTests
         Host.Command("wait 1");
         Assert.False(UIMenu.Instance.settingsMoreButton.activeSelf);
         Host.Command("click Menu/Bottom/MenuButtons/Rate");
-        Assert.Contains(CONSTANT.RATE_URL, string.Join("\n", Debug.reports));
+        Assert.True(Reported(CONSTANT.RATE_URL));
         Host.Command("click Menu/Top/GameModes");
         Host.Command("wait 0.5");
         Assert.True(UIMenu.Instance.gameModePage.activeSelf);
@@ -417,7 +417,7 @@ public class JobTests
         Host.Command("click Menu/Bottom/SettingsMore/More");
         Assert.True(Reported("[sign-in] leaderboard shown"));
         Assert.True(Reported("[sign-in] achievements shown"));
-        Assert.Contains(CONSTANT.RATE_URL, string.Join("\n", Debug.reports));
+        Assert.True(Reported(CONSTANT.RATE_URL));
         Assert.Equal(3, Debug.reports.Count(r => r.StartsWith("[url]")));
     }
 
