@@ -122,7 +122,8 @@ public class CrossPromotion : MonoBehaviour {
         {
             Instance.GetJSON((success) => {
 
-                Instance.StartCoroutine(Instance.DownloadThumbnail());
+                if (success)
+                    Instance.StartCoroutine(Instance.DownloadThumbnail());
                 downloaded(success);
             });
         }
@@ -298,11 +299,9 @@ public class CrossPromotion : MonoBehaviour {
 
                             thumbnailBuildID = buildId;
                             THUMBNAIL_URL = APIBridge.THUMBNAIL_IMAGE_CLICK_URL;
-
+                            isThumbnailDownloaded = true;
 
                         }
-
-                        isThumbnailDownloaded = true;
                     }
 
                     break;

@@ -135,7 +135,8 @@ public class PopUp : MonoBehaviour
         SoundManager.Instance.PlaySound(SoundManager.Instance.button);
         if (cancelAnimation)
         {
-            this.isSubmitClicked(true);
+            if (this.isSubmitClicked != null)
+                this.isSubmitClicked(true);
             Close();
             return;
         }

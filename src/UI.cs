@@ -83,13 +83,7 @@ public class UI : MonoBehaviour
 
     public void Hide(Action<bool> isFinished, bool isToDestroy = true)
     {
-        currentActivePage.GetComponent<UIPage>().Hide((bool isHidden) =>
-        {
-            HideCurrentPage(isToDestroy);
-
-            isFinished(true);
-
-        });
+        HideCurrentPage(isToDestroy, isFinished);
 
     }
     #endregion
@@ -156,6 +150,8 @@ public class UI : MonoBehaviour
                     isHidden(true);
             });
         }
+        else if (isHidden != null)
+            isHidden(true);
     }
     #endregion
 

@@ -44,7 +44,8 @@ public class UIFreeGift : MonoBehaviour
     public void OpenGiftBox()
     {
 
-        StartCoroutine(StartToOpen());
+        if (isToClose)
+            StartCoroutine(StartToOpen());
     }
 
     IEnumerator StartToOpen()

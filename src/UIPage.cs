@@ -8,7 +8,7 @@ public class UIPage : MonoBehaviour
     }
 
     public void Hide(System.Action<bool> isFinished = null) {
-        SendMessage ("OnUIDisabling", isFinished,
+        SendMessage ("OnUIDisabling", isFinished ?? delegate { },
             SendMessageOptions.DontRequireReceiver);
 
     }

@@ -52,6 +52,8 @@ public class JobTests
         Assert.Equal("Menu", Page());
         Assert.True(Reported("[ad] banner shown"));
         Assert.True(StoreManager.IsPurchased("char1"));
+        Host.Command("wait 0.5");
+        Assert.False(Reported("[error]"));
     }
 
     [Fact]
@@ -64,6 +66,15 @@ public class JobTests
         Assert.Equal("GamePlay", Page());
         Assert.True(Camera.main.transform.position.z > camera.z);
         Assert.Equal(Controllers.self.platformController.maxPlatform, Object.FindObjectsOfType<PlatformSetView>().Length);
+
+        bool hidden = false;
+        UI.Instance.Hide(done => hidden = true);
+        Host.Command("wait 0.5");
+        Assert.True(hidden);
+        UI.Instance.Show(UI.Instance.menuPrefab);
+        Host.Command("wait 0.5");
+        Assert.Equal("Menu", Page());
+        Assert.False(UI.Instance.isLoading);
     }
 
     [Fact]
@@ -307,6 +318,8 @@ public class JobTests
         Fresh();
         Host.Command("click Menu/Bottom/MenuButtons/Purchase");
         Host.Command("wait 0.5");
+        UI.Instance.currentActivePage.GetComponent<UIPage>().Hide();
+        Assert.False(Reported("[error]"));
         Host.Command("click ScrollPanel/char2/Buy");
         Host.Command("wait 0.5");
         Assert.False(StoreManager.IsPurchased("char2"));
@@ -446,6 +459,10 @@ public class JobTests
     public void EscapeOnMenuAsksToQuitAndYesQuits()
     {
         Fresh();
+        PopUp.Instance.Open(string.Empty, "NOTICE", "OK", string.Empty, true);
+        Host.Command("click PopUpCanvas/PopUpBox/Submit");
+        Host.Command("wait 0.5");
+        Assert.False(PopUp.Instance.IsOpen());
         Host.Command("key Escape");
         Host.Command("wait 0.5");
         Assert.True(PopUp.Instance.IsOpen());
@@ -474,13 +491,34 @@ public class JobTests
     [Fact]
     public void CrossPromotionTalksToThePromoServer()
     {
-        var server = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", "../../../../stubs/promo_server.py 0") { RedirectStandardOutput = true });
         var heard = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        System.Diagnostics.Process Serve(string script)
+        {
+            var started = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("python3", script + " 0") { RedirectStandardOutput = true });
+            var port = started.StandardOutput.ReadLine().Split(' ')[1];
+            new System.Threading.Thread(() => { string l; while ((l = started.StandardOutput.ReadLine()) != null) heard.Enqueue(l); }) { IsBackground = true }.Start();
+            System.Environment.SetEnvironmentVariable("PROMO_URL", "http://127.0.0.1:" + port);
+            return started;
+        }
+
+        // A copy of the promo server whose one promotion has no thumbnail image to download.
+        var broken = Path.Combine(Path.GetTempPath(), "promo-" + System.Guid.NewGuid());
+        Directory.CreateDirectory(Path.Combine(broken, "promo"));
+        File.Copy("../../../../stubs/promo_server.py", Path.Combine(broken, "promo_server.py"));
+        File.WriteAllText(Path.Combine(broken, "promo", "promotions.json"), "[{\"bundleId\": \"com.example.jumper\", \"urlScheme\": \"jumper://\", \"androidLink\": \"market://details?id=com.example.jumper\", " +
+            "\"thumbnailImage\": \"{base}/promo/missing.png\", \"isToShowThumbImgOnAndroid\": \"Yes\", \"isToShowThumbVideoOnAndroid\": \"No\"}]");
+        var server = Serve(Path.Combine(broken, "promo_server.py"));
         try
         {
-            var port = server.StandardOutput.ReadLine().Split(' ')[1];
-            new System.Threading.Thread(() => { string l; while ((l = server.StandardOutput.ReadLine()) != null) heard.Enqueue(l); }) { IsBackground = true }.Start();
-            System.Environment.SetEnvironmentVariable("PROMO_URL", "http://127.0.0.1:" + port);
+            Fresh();
+            Host.Command("click Menu/Bottom/MenuButtons/Purchase");
+            Host.Command("click Purchase/Back");
+            Host.Command("wait 1");
+            Assert.Equal("Menu", Page());
+            Assert.False(Reported("[error]"));
+            server.Kill();
+
+            server = Serve("../../../../stubs/promo_server.py");
             Fresh();
             System.Func<System.Func<bool>, bool> until = done =>
             {
