@@ -349,11 +349,11 @@ public class CrossPromotion : MonoBehaviour {
 
     IEnumerator GetJSONFromServer(System.Action<bool> gotJson)
     {
-        WWW www = new WWW(APIBridge.API_URL);
+        WWW www = new WWW(URLAntiCacheRandomizer(APIBridge.API_URL));
         yield return www;
         if (www.error == null || www.error == string.Empty)
         {
-            node = JSON.Parse(URLAntiCacheRandomizer(www.text));
+            node = JSON.Parse(www.text);
             int length = node.Count;
 
             interstitialIndex = PlayerPrefs.GetInt(INTERSTITIAL_INDEX_KEY);
@@ -434,7 +434,9 @@ public class CrossPromotion : MonoBehaviour {
     {
         if (Time.timeScale == 0)
         {
-            canvasObj.SetActive(false);
+            ResetInterstitial();
+            isShowed = false;
+            isShowing = false;
 
         }
         else
@@ -577,7 +579,7 @@ public class CrossPromotion : MonoBehaviour {
             yield return null;
         }
 
-        if (webRequest.isNetworkError)
+        if (webRequest.isNetworkError || webRequest.isHttpError)
         {
             Debug.Log("Error while downloading Video: " + webRequest.error);
         }
@@ -586,15 +588,15 @@ public class CrossPromotion : MonoBehaviour {
             Debug.Log("Video Downloaded");
             result(!webRequest.isNetworkError, webRequest.downloadHandler.data);
         }
+        webRequest.Dispose();
     }
 
     bool SaveVideoFile(string saveDir, byte[] vidData)
     {
         try
         {
-            FileStream fs = new FileStream(saveDir, FileMode.Create);
-            fs.Write(vidData, 0, vidData.Length);
-            fs.Close();
+            using (FileStream fs = new FileStream(saveDir, FileMode.Create))
+                fs.Write(vidData, 0, vidData.Length);
             Debug.Log("Video Downloaded to: " + saveDir.Replace("/", "\\"));
             isThumbnailDownloaded = true;
             return true;

@@ -32,8 +32,8 @@ public class Navigation : MonoBehaviour
     #region Public Methods
     public void Back()
     {
-        //if incentive popup is open collapse it
-        if (IncentivePopUp.Instance.IsOpen())
+        //if incentive popup is open under the popup collapse it
+        if (IncentivePopUp.Instance.IsOpen() && PopUp.Instance.IsOpen())
             IncentivePopUp.Instance.Close(null);
 
         //if popup is open collapse it

@@ -32,6 +32,7 @@ public class PlatformController : MonoBehaviour
 
 		offsetPid = Shader.PropertyToID("_QOffset");
 		colorPid = Shader.PropertyToID("_Color");
+		currentPlatformColors = platformMaterial.GetColor(colorPid);
 
 		for (int i = 0, length = materialsToCurve.Length; i < length;i++) {
 			// Shared material assets keep edits, so the bend is reset to flat each start.

@@ -54,7 +54,7 @@ public class ScrollSnapLayoutGroup : MonoBehaviour, IBeginDragHandler, IEndDragH
     /// </summary>
     bool initializeDone;
 
-    int itemDistance;
+    float itemDistance;
 
     int minItemNum;
 
@@ -262,15 +262,14 @@ public class ScrollSnapLayoutGroup : MonoBehaviour, IBeginDragHandler, IEndDragH
     }
 
     /// <summary>
-    /// Needs two items; itemDistance is the absolute y gap between the first two, truncated to an
-    /// int, for example 150.
+    /// Needs two items; itemDistance is the absolute y gap between the first two, for example 150.
     /// </summary>
     private void SetVerticalDistance()
     {
         if (items.Count > 1)
         {
             distance = new float[items.Count];
-            itemDistance = (int)Mathf.Abs(items[1].GetComponent<RectTransform>().anchoredPosition.y - items[0].GetComponent<RectTransform>().anchoredPosition.y);
+            itemDistance = Mathf.Abs(items[1].GetComponent<RectTransform>().anchoredPosition.y - items[0].GetComponent<RectTransform>().anchoredPosition.y);
             initializeDone = true;
         }else
         {
@@ -283,7 +282,7 @@ public class ScrollSnapLayoutGroup : MonoBehaviour, IBeginDragHandler, IEndDragH
         if (items.Count > 1)
         {
             distance = new float[items.Count];
-            itemDistance = (int)Mathf.Abs(items[1].GetComponent<RectTransform>().anchoredPosition.x - items[0].GetComponent<RectTransform>().anchoredPosition.x);
+            itemDistance = Mathf.Abs(items[1].GetComponent<RectTransform>().anchoredPosition.x - items[0].GetComponent<RectTransform>().anchoredPosition.x);
             initializeDone = true;
         }
         else
@@ -489,7 +488,7 @@ public class ScrollSnapLayoutGroup : MonoBehaviour, IBeginDragHandler, IEndDragH
     /// Eases only the scrolling axis, at 10·deltaTime, which is about a sixth of the remaining gap
     /// per frame at 60 fps; Mathf.Lerp clamps t at 1.
     /// </summary>
-    void LerpToItem(int position)
+    void LerpToItem(float position)
     {
         if (scrollType == ScrollType.Verical)
         {

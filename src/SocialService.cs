@@ -42,6 +42,13 @@ public class SocialService : MonoBehaviour
         NativeActivity.OnPermissionDeniedForever += OnPermissionDeniedForever;
     }
 
+    void OnDestroy()
+    {
+        NativeActivity.OnPermissionGranted -= OnPermissionGranted;
+        NativeActivity.OnPermissionDeniedOnce -= OnPermissionDeniedOnce;
+        NativeActivity.OnPermissionDeniedForever -= OnPermissionDeniedForever;
+    }
+
     void OnPermissionGranted(string permission)
     {
         this.Share(false);
@@ -260,6 +267,7 @@ public class SocialService : MonoBehaviour
         tex.Apply();
 
         ShareAPI.ShareImage(title, message, tex);
+        Destroy(tex);
     }
     #endregion
 }

@@ -284,7 +284,7 @@ namespace UnityEngine
     /// <summary>A real HTTP GET; the coroutine that waits on it resumes once the answer is in.</summary>
     public class WWW : CustomYieldInstruction
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> request;
         public string url;
 
@@ -381,9 +381,10 @@ namespace UnityEngine.Networking
         public string text { get { return Encoding.UTF8.GetString(data ?? new byte[0]); } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public string url;
+        public long responseCode;
         public DownloadHandler downloadHandler = new DownloadHandler();
         public string error;
         Task<byte[]> request;
@@ -402,14 +403,27 @@ namespace UnityEngine.Networking
                 return finished = true;
             }
         }
-        public bool isNetworkError { get { return isDone && error != null; } }
+        public bool isNetworkError { get { return isDone && error != null && responseCode == 0; } }
+        public bool isHttpError { get { return isDone && responseCode >= 400; } }
 
         public AsyncOperation Send()
         {
-            request = WWW.Get(url);
+            request = Fetch();
             return new AsyncOperation { done = () => isDone };
         }
         public AsyncOperation SendWebRequest() { return Send(); }
+        public void Dispose() { }
+
+        /// <summary>Like WWW.Get, but an HTTP error status is an answer (responseCode, error), not a network error.</summary>
+        async Task<byte[]> Fetch()
+        {
+            using (var response = await WWW.client.GetAsync(url))
+            {
+                responseCode = (long)response.StatusCode;
+                if (responseCode >= 400) error = "HTTP " + responseCode + " " + response.ReasonPhrase;
+                return await response.Content.ReadAsByteArrayAsync();
+            }
+        }
     }
 }
 
