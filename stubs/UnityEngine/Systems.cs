@@ -284,7 +284,7 @@ namespace UnityEngine
     /// <summary>A real HTTP GET; the coroutine that waits on it resumes once the answer is in.</summary>
     public class WWW : CustomYieldInstruction
     {
-        internal static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> request;
         public string url;
 
@@ -294,11 +294,12 @@ namespace UnityEngine
             request = Get(url);
         }
 
-        internal static async Task<byte[]> Get(string url)
+        /// <summary>An HTTP error status throws, unless <paramref name="status"/> takes the answer's status instead.</summary>
+        internal static async Task<byte[]> Get(string url, Action<HttpResponseMessage> status = null)
         {
             using (var response = await client.GetAsync(url))
             {
-                response.EnsureSuccessStatusCode();
+                if (status == null) response.EnsureSuccessStatusCode(); else status(response);
                 return await response.Content.ReadAsByteArrayAsync();
             }
         }
@@ -408,22 +409,15 @@ namespace UnityEngine.Networking
 
         public AsyncOperation Send()
         {
-            request = Fetch();
+            request = WWW.Get(url, response =>
+            {
+                responseCode = (long)response.StatusCode;
+                if (responseCode >= 400) error = "HTTP " + responseCode + " " + response.ReasonPhrase;
+            });
             return new AsyncOperation { done = () => isDone };
         }
         public AsyncOperation SendWebRequest() { return Send(); }
         public void Dispose() { }
-
-        /// <summary>Like WWW.Get, but an HTTP error status is an answer (responseCode, error), not a network error.</summary>
-        async Task<byte[]> Fetch()
-        {
-            using (var response = await WWW.client.GetAsync(url))
-            {
-                responseCode = (long)response.StatusCode;
-                if (responseCode >= 400) error = "HTTP " + responseCode + " " + response.ReasonPhrase;
-                return await response.Content.ReadAsByteArrayAsync();
-            }
-        }
     }
 }
 
