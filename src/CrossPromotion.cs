@@ -196,7 +196,7 @@ public class CrossPromotion : MonoBehaviour {
         int length = node.Count;
         for (int i = 0; i < length; i++)
         {
-            string buildId = node[i]["bundleId"].ToString().Trim(new char[1] { '"' });
+            string buildId = node[i]["bundleId"].ToString().Trim('"');
 
             if (buildId.Equals(bundleId))
             {
@@ -221,13 +221,13 @@ public class CrossPromotion : MonoBehaviour {
 
                 for (int i = interstitialIndex; i < length; i++)
                 {
-                    string buildId = node[i]["bundleId"].ToString().Trim(new char[1] { '"' });
-                    string urlScheme = node[i]["urlScheme"].ToString().Trim(new char[1] { '"' });
+                    string buildId = node[i]["bundleId"].ToString().Trim('"');
+                    string urlScheme = node[i]["urlScheme"].ToString().Trim('"');
 
                     if (!buildId.Equals(this.bundleId) && !IsAlreadyInstalled(buildId, urlScheme) && IsReleased(node, i))
                     {
-                        interstitialAppUrl = node[i]["androidLink"].ToString().Trim(new char[1] { '"' });
-                        string imageUrl = (node[i]["imageRemoteLink"] == null ? node[i]["imageLink"].ToString() : node[i]["imageRemoteLink"].ToString()).Trim(new char[1] { '"' });
+                        interstitialAppUrl = node[i]["androidLink"].ToString().Trim('"');
+                        string imageUrl = (node[i]["imageRemoteLink"] == null ? node[i]["imageLink"].ToString() : node[i]["imageRemoteLink"].ToString()).Trim('"');
 
                         WWW image = new WWW(imageUrl);
                         yield return image;
@@ -265,18 +265,18 @@ public class CrossPromotion : MonoBehaviour {
         int i = thumbnailInex;
         while (i < length)
         {
-            string buildId = node[i]["bundleId"].ToString().Trim(new char[1] { '"' });
-            string urlScheme = node[i]["urlScheme"].ToString().Trim(new char[1] { '"' });
+            string buildId = node[i]["bundleId"].ToString().Trim('"');
+            string urlScheme = node[i]["urlScheme"].ToString().Trim('"');
 
             if (!buildId.Equals(this.bundleId) && !IsAlreadyInstalled(buildId, urlScheme))
             {
-                thumbnailAppUrl = node[i]["androidLink"].ToString().Trim(new char[1] { '"' });
+                thumbnailAppUrl = node[i]["androidLink"].ToString().Trim('"');
                 if (IsToShowVideoImage(i))
                 {
-                    string videoUrl = node[i]["thumbnailVideo"].ToString().Trim(new char[1] { '"' });
+                    string videoUrl = node[i]["thumbnailVideo"].ToString().Trim('"');
                     THUMBNAIL_URL = APIBridge.THUMBNAIL_VIDEO_CLICK_URL;
                     thumbnailBuildID = buildId;
-                    thumbnailName = node[i]["appName"].ToString().Trim(new char[1] { '"' });
+                    thumbnailName = node[i]["appName"].ToString().Trim('"');
                     StartCoroutine(DownloadThumbnailVideo(videoUrl, "melvevexVideo.mp4"));
                     break;
                 }
@@ -284,7 +284,7 @@ public class CrossPromotion : MonoBehaviour {
                 {
                     if (thumbnail.texture == null)
                     {
-                        string imageUrl = node[i]["thumbnailImage"].ToString().Trim(new char[1] { '"' });
+                        string imageUrl = node[i]["thumbnailImage"].ToString().Trim('"');
                         WWW image = new WWW(imageUrl);
                         yield return image;
                         if (image.error == null || image.error == string.Empty)
@@ -542,8 +542,7 @@ public class CrossPromotion : MonoBehaviour {
         url_tail += UnityEngine.Random.Range(0, 50);
         url_tail += UnityEngine.Random.Range(0, 50);
 
-        string url2 = url + "?p=" + url_tail;
-        return url2;
+        return url + "?p=" + url_tail;
     }
 
     IEnumerator DownloadThumbnailVideo(string videoUrl, string saveFileName)

@@ -28,7 +28,7 @@ public class ObjectPool : MonoBehaviour
             }
         }
 
-        GameObject obj = (GameObject)Instantiate(prefab);
+        GameObject obj = Instantiate(prefab);
         obj.transform.parent = transform;
         obj.SetActive(true);
         pooled.Add(obj);

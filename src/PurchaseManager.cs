@@ -129,9 +129,6 @@ public class PurchaseManager : MonoBehaviour
                 // Get item prefabs
                 GameObject prefab = itemPrefabs[i];
 
-                // Get ItemInfo
-                ItemInfo info = prefab.GetComponent<ItemInfo>();
-
                 characterLists.Add(prefab);
             }
         }

@@ -109,7 +109,7 @@ public class ScrollRectSnap : MonoBehaviour,   IBeginDragHandler, IEndDragHandle
 
         for (var x = 0; x < items.Count; x++)
         {
-            var item = (GameObject) Instantiate(items[x]);
+            var item = Instantiate(items[x]);
             item.name = items[x].name;
             item.transform.parent = scrollPanel.transform;
             item.transform.localScale = scale;

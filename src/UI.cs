@@ -99,7 +99,7 @@ public class UI : MonoBehaviour
         }
 
         HideCurrentPage(isToDestroy,(bool isHidden) => {
-            GameObject obj = (GameObject)Instantiate(UIPagePrefab);
+            GameObject obj = Instantiate(UIPagePrefab);
             obj.transform.parent = UICanvas.transform;
             obj.transform.localScale = UIPagePrefab.transform.localScale;
 

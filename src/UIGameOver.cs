@@ -54,7 +54,7 @@ public class UIGameOver : MonoBehaviour
 
     private IEnumerator ShowGameOverMenu()
     {
-        GlobalData.isToShowGameOverUI = true;;
+        GlobalData.isToShowGameOverUI = true;
 
         ScoreManager.Instance.SetBestScore(delegate (bool isToCelebrate)
         {
