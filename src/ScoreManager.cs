@@ -68,7 +68,7 @@ public class ScoreManager : MonoBehaviour
         if (GetBestScore() < score)
         {
             SocialService.SetScore(score);
-            PlayerPrefs.SetInt("best_score_key", score);
+            PlayerPrefs.SetInt(CONSTANT.BEST_SCORE_KEY, score);
 
             if (score > 5)
             {
@@ -95,7 +95,7 @@ public class ScoreManager : MonoBehaviour
 
     public int GetBestScore()
     {
-        return PlayerPrefs.GetInt("best_score_key");
+        return PlayerPrefs.GetInt(CONSTANT.BEST_SCORE_KEY);
     }
 
     public void SetScoreToGameOverUI()

@@ -86,7 +86,7 @@ public class ScrollRectSnap : MonoBehaviour,   IBeginDragHandler, IEndDragHandle
 	/// </summary>
 	public static ScrollRectSnap Create(List<GameObject> items, Canvas canvas,Vector3 itemHolderSize)
     {
-        var scale = new Vector3(1,1,1);
+        var scale = Vector3.one;
 
         //Setup up item holder
         var itemHolder = new GameObject();

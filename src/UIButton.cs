@@ -28,13 +28,13 @@ public class UIButton : MonoBehaviour
     public void Like()
     {
         SoundManager.Instance.PlaySound(SoundManager.Instance.button);
-        Application.OpenURL("https://social.example/page");
+        Application.OpenURL(CONSTANT.FB_PAGE);
     }
 
     public void More()
     {
         SoundManager.Instance.PlaySound(SoundManager.Instance.button);
-        Application.OpenURL("https://store.example/developer");
+        Application.OpenURL(CONSTANT.MORE);
     }
 
     public void OpenFreeGiftPanel()
