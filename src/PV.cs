@@ -16,7 +16,7 @@ public class PV {
 
 	//Waiting time
 	public static WaitForSeconds wait_1s = new WaitForSeconds (1);
-	public static WaitForSeconds wait_3s = new WaitForSeconds (2);
+	public static WaitForSeconds wait_2s = new WaitForSeconds (2);
 	public static WaitForSeconds wait_4s = new WaitForSeconds (4);
 	public static WaitForSeconds wait_p25s = new WaitForSeconds (0.25f);
 	public static WaitForSeconds wait_p15s = new WaitForSeconds (0.15f);

@@ -17,7 +17,7 @@ public class PlatformController : MonoBehaviour
 	public ObjectPool effectPool;
 	public Material platformMaterial;
 	public Color[] platformColors;
-	private Color currentPlatformColors;
+	private Color currentPlatformColor;
 	public Vector3[] curves;
 	public Material[] materialsToCurve;
 	private float deltaTimeForCurve = 0, deltaTimeForColor = 0;
@@ -32,7 +32,7 @@ public class PlatformController : MonoBehaviour
 
 		offsetPid = Shader.PropertyToID("_QOffset");
 		colorPid = Shader.PropertyToID("_Color");
-		currentPlatformColors = platformMaterial.GetColor(colorPid);
+		currentPlatformColor = platformMaterial.GetColor(colorPid);
 
 		for (int i = 0, length = materialsToCurve.Length; i < length;i++) {
 			// Shared material assets keep edits, so the bend is reset to flat each start.
@@ -72,11 +72,11 @@ public class PlatformController : MonoBehaviour
 				// Fades over colorChangeDuration seconds, then picks the next target colour.
 				deltaTimeForColor += Time.deltaTime / colorChangeDuration;
 			
-				platformMaterial.SetColor (colorPid, Color.Lerp (currentPlatformColors, platformColors [randomColorIndex], deltaTimeForColor));
+				platformMaterial.SetColor (colorPid, Color.Lerp (currentPlatformColor, platformColors [randomColorIndex], deltaTimeForColor));
 			} else {
 
 				isToChangeColor = false;
-				currentPlatformColors = platformMaterial.GetColor (colorPid);
+				currentPlatformColor = platformMaterial.GetColor (colorPid);
 				randomColorIndex = Random.Range (0, platformColors.Length);
 				deltaTimeForColor = 0f;
 			}

@@ -151,14 +151,14 @@ public class ScrollSnapLayoutGroup : MonoBehaviour, IBeginDragHandler, IEndDragH
         {
             putItemsUnderThisObject = new GameObject();
 
-            var rectTransform2 =
+            var scrollPanelRect =
                 putItemsUnderThisObject.AddComponent<RectTransform>();
 
             putItemsUnderThisObject.transform.parent = this.transform;
             
-            rectTransform2.anchorMax = new Vector2(0.5f,0.5f);
-            rectTransform2.anchorMin = new Vector2(0.5f,0.5f);
-            rectTransform2.rect.Set(0,0,100,100);
+            scrollPanelRect.anchorMax = new Vector2(0.5f,0.5f);
+            scrollPanelRect.anchorMin = new Vector2(0.5f,0.5f);
+            scrollPanelRect.rect.Set(0,0,100,100);
             putItemsUnderThisObject.transform.localScale = Vector3.one;
             putItemsUnderThisObject.transform.localPosition = Vector3.zero;
             putItemsUnderThisObject.name = "PutItemsUnderThisObject";
@@ -168,13 +168,13 @@ public class ScrollSnapLayoutGroup : MonoBehaviour, IBeginDragHandler, IEndDragH
         if (centerTransform == null)
         {
             //Center Transform
-            var position = new GameObject();
-            position.AddComponent<RectTransform>();
-            position.name = "CenterTransform";
-            position.transform.parent = this.transform;
-            position.transform.localPosition = Vector3.zero;
-            position.transform.localScale = Vector3.one;
-            centerTransform = position.transform;
+            var centerObject = new GameObject();
+            centerObject.AddComponent<RectTransform>();
+            centerObject.name = "CenterTransform";
+            centerObject.transform.parent = this.transform;
+            centerObject.transform.localPosition = Vector3.zero;
+            centerObject.transform.localScale = Vector3.one;
+            centerTransform = centerObject.transform;
         }
 
         var scrollRect = GetComponent<ScrollRect>();

@@ -146,11 +146,11 @@ public class SocialService : MonoBehaviour
 
     public static void SetScore(int score)
     {
-        string leadershipId = "LEADERBOARD_ID";
+        string leaderboardId = "LEADERBOARD_ID";
 
         if (Social.localUser.authenticated)
         {
-            Social.ReportScore(score, leadershipId, (bool success) =>
+            Social.ReportScore(score, leaderboardId, (bool success) =>
             {
 
             });

@@ -23,9 +23,9 @@ public class UINightModePage : MonoBehaviour
             if (texts[i].gameObject.layer != CONSTANT.EXCLUDE_DAY_NIGHT_LAYER)
             {
                 Color col = texts[i].color;
-                Color col1 = Controllers.self.dayNightModeController.IsInDayMode() ? Controllers.self.dayNightModeController.dayColor : Controllers.self.dayNightModeController.nightColor;
-                col1.a = col.a;
-                texts[i].color = col1;
+                Color modeColor = Controllers.self.dayNightModeController.IsInDayMode() ? Controllers.self.dayNightModeController.dayColor : Controllers.self.dayNightModeController.nightColor;
+                modeColor.a = col.a;
+                texts[i].color = modeColor;
             }
         }
 
@@ -34,9 +34,9 @@ public class UINightModePage : MonoBehaviour
             if (images[i].gameObject.layer != CONSTANT.EXCLUDE_DAY_NIGHT_LAYER)
             {
                 Color col = images[i].color;
-                Color col1 = Controllers.self.dayNightModeController.IsInDayMode() ? Controllers.self.dayNightModeController.dayColor : Controllers.self.dayNightModeController.nightColor;
-                col1.a = col.a;
-                images[i].color = col1;
+                Color modeColor = Controllers.self.dayNightModeController.IsInDayMode() ? Controllers.self.dayNightModeController.dayColor : Controllers.self.dayNightModeController.nightColor;
+                modeColor.a = col.a;
+                images[i].color = modeColor;
             }
         }
 
@@ -48,9 +48,9 @@ public class UINightModePage : MonoBehaviour
         for (int i = 0; i < loadingPanels.Length; i++)
         {
             Color col = loadingPanels[i].color;
-            Color col1 = Controllers.self.dayNightModeController.IsInDayMode() ? Controllers.self.dayNightModeController.dayBgColor : Controllers.self.dayNightModeController.nightBgColor;
-            col1.a = col.a;
-            loadingPanels[i].color = col1;
+            Color modeColor = Controllers.self.dayNightModeController.IsInDayMode() ? Controllers.self.dayNightModeController.dayBgColor : Controllers.self.dayNightModeController.nightBgColor;
+            modeColor.a = col.a;
+            loadingPanels[i].color = modeColor;
         }
 
     }

@@ -42,16 +42,16 @@ public class VerticalScrollGridLayoutGroup : MonoBehaviour
         if (scrollPanel == null && !putItemsUnderThisObject)
         {
             putItemsUnderThisObject = new GameObject();
-            var rectTransform2 = putItemsUnderThisObject.AddComponent<RectTransform>();
+            var scrollPanelRect = putItemsUnderThisObject.AddComponent<RectTransform>();
             
             putItemsUnderThisObject.transform.parent = this.transform;
-            rectTransform2.anchorMax = new Vector2(1f,1f);
-            rectTransform2.anchorMin = new Vector2(0f,0f);
-            rectTransform2.offsetMin = Vector2.zero;
-            rectTransform2.offsetMax = Vector2.zero;
+            scrollPanelRect.anchorMax = new Vector2(1f,1f);
+            scrollPanelRect.anchorMin = new Vector2(0f,0f);
+            scrollPanelRect.offsetMin = Vector2.zero;
+            scrollPanelRect.offsetMax = Vector2.zero;
             // A top-centre pivot keeps the top edge fixed, so extra height from the fitter extends
             // downward.
-            rectTransform2.pivot = new Vector2(0.5f, 1);
+            scrollPanelRect.pivot = new Vector2(0.5f, 1);
             putItemsUnderThisObject.transform.localScale = Vector3.one;
             putItemsUnderThisObject.transform.localPosition = Vector3.zero;
             putItemsUnderThisObject.name = "PutItemsUnderThisObject";
@@ -78,10 +78,10 @@ public class VerticalScrollGridLayoutGroup : MonoBehaviour
     /// </summary>
     public void MoveTo(GameObject item)
     {
-        Vector2 vec = item.transform.localPosition;
-        Vector2 itemVec = putItemsUnderThisObject.transform.localPosition;
+        Vector2 itemPosition = item.transform.localPosition;
+        Vector2 panelPosition = putItemsUnderThisObject.transform.localPosition;
 
-        itemVec.y = -vec.y;
-        putItemsUnderThisObject.transform.localPosition = itemVec;
+        panelPosition.y = -itemPosition.y;
+        putItemsUnderThisObject.transform.localPosition = panelPosition;
     }
 }
